@@ -237,7 +237,7 @@ namespace ZendaTec
             try
             {
                 parameters.Add(dac.GetParameter("@ShopId", DbType.Int32, shopid));
-                rdr = dac.GetDataSet();
+                rdr = dac.GetDataSet(parameters);
             }
             catch (NullReferenceException ex)
             {

@@ -1,0 +1,55 @@
+using System.Configuration;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MySqlConnector;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ZendaTec.Tests
+{
+    /// <summary>
+    /// Reaches the stand-ins that stubs/hosts.sh starts, with the settings of App.config.
+    /// </summary>
+    static class Hosts
+    {
+        public static DataTable Sql(string statement, params object[] values)
+        {
+            using (var conn = new MySqlConnection(ConfigurationManager.ConnectionStrings["JALMEFEN"].ConnectionString))
+            using (var cmd = new MySqlCommand(statement, conn))
+            {
+                for (int i = 0; i < values.Length; i++)
+                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                conn.Open();
+                var table = new DataTable();
+                using (var reader = cmd.ExecuteReader())
+                    table.Load(reader);
+                return table;
+            }
+        }
+
+        public static string Setting(string key)
+        {
+            return ConfigurationManager.AppSettings[key];
+        }
+
+        /// <summary>
+        /// The messages the SMTP stand-in received for this address, oldest first.
+        /// </summary>
+        public static string[] MailTo(string address)
+        {
+            return new DirectoryInfo(Setting("MailDir")).GetFiles().OrderBy(f => f.LastWriteTimeUtc)
+                .Select(f => File.ReadAllText(f.FullName)).Where(m => m.Contains(address)).ToArray();
+        }
+
+        /// <summary>
+        /// Clicks a node the way a user does: TreeView raises NodeMouseClick to the control's handler.
+        /// </summary>
+        public static void Click(TreeView tree, TreeNode node)
+        {
+            typeof(TreeView).GetMethod("OnNodeMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0) });
+        }
+    }
+}

@@ -23,7 +23,7 @@ fi
 shift
 
 "$0" stop
-rm -rf "$D" && mkdir -p "$D/mail"
+rm -rf "$D" && mkdir -p "$D"
 mariadb-install-db --no-defaults --user=root --datadir="$D/data" --skip-test-db >"$D/install.log" 2>&1
 mariadbd --no-defaults --user=root --datadir="$D/data" --bind-address=127.0.0.1 --port="$MARIADB_PORT" \
   --socket="$D/sock" --skip-name-resolve --character-set-server=utf8mb4 --sql-mode=MSSQL \

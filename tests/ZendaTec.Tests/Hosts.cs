@@ -44,6 +44,23 @@ namespace ZendaTec.Tests
         }
 
         /// <summary>
+        /// Runs a static test body that touches System.Web in an AppDomain of its own: once
+        /// HttpRuntime starts, Mono reads every later setting of the domain from web.config.
+        /// </summary>
+        public static void InOwnDomain(System.CrossAppDomainDelegate body)
+        {
+            System.AppDomain domain = System.AppDomain.CreateDomain("web", null, System.AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(body);
+            }
+            finally
+            {
+                System.AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>
         /// Clicks a node the way a user does: TreeView raises NodeMouseClick to the control's handler.
         /// </summary>
         public static void Click(TreeView tree, TreeNode node)

@@ -44,15 +44,17 @@ namespace ZendaTec.Tests
         }
 
         /// <summary>
-        /// Runs a static test body that touches System.Web in an AppDomain of its own: once
-        /// HttpRuntime starts, Mono reads every later setting of the domain from web.config.
+        /// Runs a static test body that touches System.Web in an AppDomain of its own, since once
+        /// HttpRuntime starts, Mono reads every later setting of the domain from web.config. The
+        /// body hands back what it saw with AppDomain.CurrentDomain.SetData("result", ...).
         /// </summary>
-        public static void InOwnDomain(System.CrossAppDomainDelegate body)
+        public static object InOwnDomain(System.CrossAppDomainDelegate body)
         {
             System.AppDomain domain = System.AppDomain.CreateDomain("web", null, System.AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 domain.DoCallBack(body);
+                return domain.GetData("result");
             }
             finally
             {

@@ -70,6 +70,26 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
+        public void CancelStopsBeforeTheNextSendAndResets()
+        {
+            string first = "cy." + Guid.NewGuid().ToString("N") + "@example.com";
+            SendMailForm form = NewMailForm(first);
+            // the click arrives while the send loop lets events run
+            form.BeginInvoke(new Action(() => Press(form, "CancelButton1")));
+
+            Press(form, "SendNowButton");
+
+            string log = Field<RichTextBox>(form, "StatusMailRichTextBox").Text;
+            Assert.Contains("Sending to " + first + "\nSending was canceled.\nDone sending.\n", log);
+            Assert.Equal("", Field<RichTextBox>(form, "SuccessMailRichTextBox").Text);
+            Assert.Empty(Hosts.MailTo(first));
+
+            Press(form, "SendNowButton");
+            Assert.Single(Hosts.MailTo(first));
+            form.Close();
+        }
+
+        [Fact]
         public void J10_StatusFormLogsClearsAndCloses()
         {
             StatusForm form = new StatusForm();

@@ -32,7 +32,7 @@ namespace System.Management
     {
         private readonly string path;
 
-        public ManagementObject()
+        internal ManagementObject()
         {
             Properties = new PropertyDataCollection();
         }

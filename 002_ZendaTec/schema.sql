@@ -16,7 +16,7 @@ CREATE TABLE rt_faq (
   [text] VARCHAR(255), [description] TEXT, [node_type] INT, [order_by] INT
 );
 
--- Shop: categories and items share one id space in the tree, so item ids must not be category ids.
+-- Shop: categories and items, shown in one tree.
 CREATE TABLE rt_shop ([id] INT AUTO_INCREMENT PRIMARY KEY, [name] VARCHAR(100));
 
 CREATE TABLE rt_shop_categories (

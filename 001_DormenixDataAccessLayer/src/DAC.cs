@@ -19,17 +19,17 @@ namespace Dormenix.DataAccessLayer
 
 		#region "Property Programming"
 		/// <summary>
-		/// Stores the value only. The connection is configured from this field just once, inside
-		/// initializeClass.
+		/// Stores the value and hands it to the existing connection, if any.
 		/// </summary>
 		public string ConnectionString
-		{ set{_connectionString = value;}}
+		{ set{_connectionString = value;
+			  if (_connection != null) _connection.ConnectionString = value;}}
 		/// <summary>
-		/// Stores the value only. The provider factory is resolved from this field just once,
-		/// inside initializeClass.
+		/// Stores the value and builds the factory, connection and command anew from it.
 		/// </summary>
 		public string ProviderName
-		{ set{_providerName = value;}}
+		{ set{_providerName = value;
+			  initializeClass();}}
 		public DbProviderFactory TheProvider
 		{ get{return _provider;}}
 		public DbConnection TheConnection
@@ -43,7 +43,7 @@ namespace Dormenix.DataAccessLayer
 		public CommandType TheCommandType
 		{ set
 		  { _commandType = value;
-			  _command.CommandType = _commandType; }
+			  if (_command != null) _command.CommandType = _commandType; }
 		}
 		/// <summary>
 		/// Writes straight through to the existing command, so the same instance can run several
@@ -52,7 +52,7 @@ namespace Dormenix.DataAccessLayer
 		public string TheCommandText
 		{ set
 		  { _commandText = value;
-			  _command.CommandText = _commandText; }
+			  if (_command != null) _command.CommandText = _commandText; }
 		}
 		#endregion
 		
@@ -69,11 +69,10 @@ namespace Dormenix.DataAccessLayer
 		
 		#region "Constructors"
 		/// <summary>
-		/// Constructor
+		/// Constructor. The connection and command are built once ProviderName is set.
 		/// </summary>
 		public DAC()
 		{
-			initializeClass();
 		}
 		public DAC(string providerName, string connectionString)
 		{
@@ -101,9 +100,8 @@ namespace Dormenix.DataAccessLayer
 		#region "Methods"
 		/// <summary>
 		/// Builds the factory, connection and command from the provider name, connection string,
-		/// command text and command type stored at this point. Every constructor calls this last,
-		/// after assigning those fields, so the command is created with their values. The
-		/// parameterless constructor reaches it with an empty provider name.
+		/// command text and command type stored at this point. Every constructor with a provider
+		/// name calls this last, after assigning those fields, and so does the ProviderName setter.
 		/// </summary>
 		private void initializeClass()
 		{
@@ -173,8 +171,8 @@ namespace Dormenix.DataAccessLayer
 				// A null or empty list is allowed and adds nothing to the command.
 				if (dbParameters != null && dbParameters.Count > 0) 
 				{
-					// Parameters are appended to the shared command's collection, not copied into
-					// a fresh one for this call.
+					// Parameters are appended to the shared command's collection, and the finally
+					// block removes them again once this call ends.
 					foreach(DbParameter p in dbParameters)
 						_command.Parameters.Add(p); 
 				}
@@ -191,6 +189,7 @@ namespace Dormenix.DataAccessLayer
 			}
 			finally
 			{
+				_command.Parameters.Clear();
 				if (_connection.State == ConnectionState.Open)
 					_connection.Close();
 			}
@@ -256,6 +255,7 @@ namespace Dormenix.DataAccessLayer
 			}
 			finally
 			{
+				_command.Parameters.Clear();
 				if (_connection.State == ConnectionState.Open)
 					_connection.Close();
 			}
@@ -315,6 +315,7 @@ namespace Dormenix.DataAccessLayer
 			}
 			finally
 			{
+				_command.Parameters.Clear();
 				if (_connection.State == ConnectionState.Open)
 					_connection.Close();
 			}
@@ -349,6 +350,7 @@ namespace Dormenix.DataAccessLayer
 			}
 			finally
 			{
+				_command.Parameters.Clear();
 				if (_connection.State == ConnectionState.Open)
 					_connection.Close();
 			}
@@ -403,6 +405,7 @@ namespace Dormenix.DataAccessLayer
 			}
 			finally
 			{
+				_command.Parameters.Clear();
 				if (_connection.State == ConnectionState.Open)
 					_connection.Close();
 			}
@@ -457,6 +460,7 @@ namespace Dormenix.DataAccessLayer
 			}
 			finally
 			{
+				_command.Parameters.Clear();
 				if (_connection.State == ConnectionState.Open)
 					_connection.Close();
 			}
@@ -518,6 +522,7 @@ namespace Dormenix.DataAccessLayer
 			}
 			finally
 			{
+				_command.Parameters.Clear();
 				if (_connection.State == ConnectionState.Open)
 					_connection.Close();
 			}
@@ -575,6 +580,7 @@ namespace Dormenix.DataAccessLayer
 			}
 			finally
 			{
+				_command.Parameters.Clear();
 				if (_connection.State == ConnectionState.Open)
 					_connection.Close();
 			}

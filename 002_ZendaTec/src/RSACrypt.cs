@@ -10,9 +10,10 @@ using System.Data;
 public class RSACrypt
 {
     /// <summary>
-    /// Shared by every static method, so each call replaces the key the last call loaded;
-    /// concurrent callers on one process can overwrite each other's key between load and use.
+    /// Shared by every static method on one thread, so each call replaces the key the last call
+    /// on that thread loaded; callers on other threads keep their own.
     /// </summary>
+    [ThreadStatic]
     public static RSACryptoServiceProvider rsa;
 
     /// <summary>
@@ -217,11 +218,10 @@ public class RSACrypt
             string PrivateKeyFullPath = PrivateKeyPath + "\\" + PrivateKeyFile;
             StreamReader sr = new StreamReader(PrivateKeyFullPath);
             string PrivateKeyParam = sr.ReadToEnd();
+            sr.Close();
 
             //assign the private key to RSA object...
             rsa.FromXmlString(PrivateKeyParam);
-            // The reader is not closed if reading or parsing throws earlier.
-            sr.Close();
 
 
 
@@ -265,10 +265,10 @@ public class RSACrypt
             string PrivateKeyFullPath = PrivateKeyPath + "\\" + PrivateKeyFile;
             StreamReader sr = new StreamReader(PrivateKeyFullPath);
             string PrivateKeyParam = sr.ReadToEnd();
+            sr.Close();
 
             //assign the private key to RSA object...
             rsa.FromXmlString(PrivateKeyParam);
-            sr.Close();
 
             //decrypt the cypher bytes and get the plain bytes...
             byte[] cypherTextBytes = rsa.Decrypt(plainTextBytes, false);
@@ -286,21 +286,22 @@ public class RSACrypt
     }
 
     /// <summary>
-    /// The file key replaces the container key, so output depends only on the public key file.
+    /// The file key is loaded into a provider of its own, so output depends only on the public key
+    /// file and the default container keeps its key pair.
     /// </summary>
     public static string EncryptData(string data2Encrypt, string PublicKeyPath, string PublicKeyFileName)
     {
-        //Assign the CSP parameters...
-        rsa = AssignParameter();
+        //A key of its own, not the default container's...
+        rsa = new RSACryptoServiceProvider();
 
         //Initiate a new public key file stream for reading...
         string PublicKeyFullPath = PublicKeyPath + "\\" + PublicKeyFileName;
         StreamReader sr = new StreamReader(PublicKeyFullPath);
         string PublicKeyParam = sr.ReadToEnd();
+        sr.Close();
 
         //assign the public key to RSA object...
         rsa.FromXmlString(PublicKeyParam);
-        sr.Close();
 
         //Convert the string data into plain bytes...
         byte[] plainTextBytes = System.Text.Encoding.UTF8.GetBytes(data2Encrypt);
@@ -324,17 +325,18 @@ public class RSACrypt
         }
         else
         {
-            rsa = AssignParameter();
+            // Not the default container, whose key pair the public key would replace.
+            rsa = new RSACryptoServiceProvider();
         }
 
         //Initiate a new public key file stream for reading...
         string PublicKeyFullPath = PublicKeyPath + "\\" + PublicKeyFileName;
         StreamReader sr = new StreamReader(PublicKeyFullPath);
         string PublicKeyParam = sr.ReadToEnd();
+        sr.Close();
 
         //assign the public key to RSA object...
         rsa.FromXmlString(PublicKeyParam);
-        sr.Close();
 
         //Convert the string data into plain bytes...
         byte[] plainTextBytes = System.Text.Encoding.UTF8.GetBytes(data2Encrypt);

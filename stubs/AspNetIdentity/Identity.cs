@@ -40,7 +40,7 @@ namespace Microsoft.AspNet.Identity
         public bool Succeeded { get; private set; }
     }
 
-    public class UserManager<TUser> where TUser : IdentityUser
+    public class UserManager<TUser> : IDisposable where TUser : IdentityUser
     {
         public UserManager(UserStore<TUser> store)
         {
@@ -67,7 +67,7 @@ namespace Microsoft.AspNet.Identity
         {
             lock (Users)
             {
-                if (string.IsNullOrEmpty(user.UserName) || string.IsNullOrEmpty(password) || FindByName(user.UserName) != null)
+                if (string.IsNullOrEmpty(user.UserName) || password == null || password.Length < 6 || FindByName(user.UserName) != null)
                     return new IdentityResult(false);
                 user.Password = password;
                 Users.Add(user);
@@ -93,6 +93,10 @@ namespace Microsoft.AspNet.Identity
         {
             FindById(userId).Email = email;
             return new IdentityResult(true);
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

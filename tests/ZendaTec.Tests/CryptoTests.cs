@@ -33,6 +33,14 @@ namespace ZendaTec.Tests
             Assert.Equal(128, Convert.FromBase64String(RSACrypt.EncryptData("JALMEFEN", "SN=1\nCI=2\n")).Length);
 
             Assert.Equal("", RSACrypt.DecryptData(RSACrypt.EncryptData("secret", dir, "public.xml"), dir, "missing.xml", ""));
+
+            RSACrypt.AssignNewKey(dir, "other.xml", dir, "other.pub", "zendatec_other");
+            Action<string, string> roundTrips = (privateKey, publicKey) =>
+            {
+                for (int i = 0; i < 100; i++)
+                    Assert.Equal(publicKey, RSACrypt.DecryptData(RSACrypt.EncryptData(publicKey, dir, publicKey), dir, privateKey, ""));
+            };
+            System.Threading.Tasks.Parallel.Invoke(() => roundTrips("other.xml", "other.pub"), () => roundTrips("private.xml", "public.xml"));
         }
 
         [Fact]
@@ -72,8 +80,9 @@ namespace ZendaTec.Tests
             Assert.Equal(8, details[1].Length);
             Assert.True(users.IsInRole(users.FindByName(member).Id, "Donor"));
 
-            functions.AddUpdateUserSubscription(member, "Student");
+            Assert.Equal(new[] { member, "" }, functions.AddUpdateUserSubscription(member, "Student"));
             Assert.True(users.IsInRole(users.FindByName(member).Id, "Student"));
+            Assert.Equal(new[] { "", "" }, functions.AddUpdateUserSubscription("short" + member, "Donor", "abc12"));
 
             string admin = "admin" + Guid.NewGuid().ToString("N") + "@example.com";
             functions.AddUpdateUserSubscription(admin, "admin", "adm1npass");

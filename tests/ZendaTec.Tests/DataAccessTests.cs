@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Dormenix.DataAccessLayer;
 using Xunit;
 
@@ -27,12 +28,22 @@ namespace ZendaTec.Tests
             parameters.Add(dac.GetParameter("@id", DbType.Int32, 0));
             DataView view = dac.GetDataView(parameters);
             Assert.Equal(new[] { "alpha", "beta" }, new[] { view[0]["name"], view[1]["name"] });
+            DbParameterArrayList second = new DbParameterArrayList();
+            second.Add(dac.GetParameter("@id", DbType.Int32, 1));
+            Assert.Equal("beta", Assert.Single(dac.GetDataTable(second).Rows.Cast<DataRow>())["name"]);
             Assert.Equal(2, NewDAC("SELECT * FROM dac_test").GetDataTable().Rows.Count);
 
             DAC proc = NewDAC("dac_by_name", CommandType.StoredProcedure);
             DbParameterArrayList byName = new DbParameterArrayList();
             byName.Add(proc.GetParameter("@WantedName", DbType.String, 50, "beta"));
             Assert.Equal("beta", proc.GetDataSet(byName).Tables[0].Rows[0]["name"]);
+
+            DAC configured = new DAC();
+            configured.ProviderName = db.JALMEFENProviderName;
+            configured.ConnectionString = db.GetConnectionString();
+            configured.TheCommandType = CommandType.Text;
+            configured.TheCommandText = "SELECT * FROM dac_test";
+            Assert.Equal(2, configured.GetDataTable().Rows.Count);
         }
 
         [Fact]

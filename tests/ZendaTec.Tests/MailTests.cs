@@ -90,6 +90,22 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
+        public void CloseIsRefusedWhileARunSends()
+        {
+            string first = "di." + Guid.NewGuid().ToString("N") + "@example.com";
+            string second = "ed." + Guid.NewGuid().ToString("N") + "@example.com";
+            SendMailForm form = NewMailForm(first + "\n" + second);
+            form.BeginInvoke(new Action(() => Press(form, "CloseButton")));
+
+            Press(form, "SendNowButton");
+
+            Assert.False(form.IsDisposed);
+            Assert.Single(Hosts.MailTo(second));
+            Assert.True(Field<Button>(form, "CloseButton").Enabled);
+            form.Close();
+        }
+
+        [Fact]
         public void J10_StatusFormLogsClearsAndCloses()
         {
             StatusForm form = new StatusForm();

@@ -80,7 +80,7 @@ namespace ZendaTec.Tests
                       "(1, 1, NULL, 'Books', 'Paper', 1), (2, 1, NULL, 'Music', 'Sound', 2), (3, 1, 1, 'Novels', 'Long', 1)," +
                       "(4, 2, NULL, 'Other shop', '', 1);" +
                       "INSERT INTO rt_shop_items ([id], [category_id], [title], [desc], [order_by]) VALUES" +
-                      "(100, 1, 'Atlas', 'Maps', 1), (101, 3, 'Epic', 'Very long', 1)");
+                      "(100, 1, 'Atlas', 'Maps', 1), (101, 3, 'Epic', 'Very long', 1), (3, 1, 'Globe', 'Round', 2)");
 
             Assert.Equal(new object[] { "Books", "Music" }, shop.GetShopTreeDataSet().Tables[0].Rows.Cast<DataRow>().Select(r => r["title"]).ToArray());
 
@@ -93,9 +93,11 @@ namespace ZendaTec.Tests
 
             Hosts.Click(control.ShopTreeView, books);
             Hosts.Click(control.ShopTreeView, books);
-            Assert.Equal(new[] { "Novels", "Atlas" }, Texts(books.Nodes));
+            Assert.Equal(new[] { "Novels", "Atlas", "Globe" }, Texts(books.Nodes));
             Assert.Equal(new[] { "Loading..." }, Texts(books.Nodes[0].Nodes));
             Assert.Empty(books.Nodes[1].Nodes);
+            Hosts.Click(control.ShopTreeView, books.Nodes[2]);
+            Assert.Empty(books.Nodes[2].Nodes);
         }
 
         [Fact]

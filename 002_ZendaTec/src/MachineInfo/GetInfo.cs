@@ -18,7 +18,8 @@ namespace MachineInfo
             disk.Get();
             // The WMI serial is hex text, so it does not match the decimal string from
             // Volume.GetVol.
-            return disk ["VolumeSerialNumber"].ToString();
+            using (disk)
+                return disk ["VolumeSerialNumber"].ToString();
         }
 
         /// <summary>
@@ -59,6 +60,7 @@ namespace MachineInfo
                 {
                     cpuInfo = mo.Properties["ProcessorId"].Value.ToString();
                 }
+                mo.Dispose();
             }
             if (cpuInfo != String.Empty)
             {

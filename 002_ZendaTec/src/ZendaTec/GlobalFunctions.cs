@@ -228,7 +228,7 @@ namespace ZendaTec
             if ((length >= 6) && (length <= 16))
             {
                 //1 number
-                for (Int32 i = 0; i < length; i++)
+                for (Int32 i = 0; i < pw.Length; i++)
                 {
                    String aChar = pw[i].ToString();
                    int iTest = 0;
@@ -291,6 +291,8 @@ namespace ZendaTec
                     manager.AddToRole(user2check.Id, NewRole);
                     manager.SetEmail(user2check.Id, NewUserNameAndEmail);
                 }
+                // An existing user keeps the password it has, so none is returned.
+                NewPassword = "";
             }
             else
             {//add new
@@ -300,17 +302,23 @@ namespace ZendaTec
 
                 if (result.Succeeded == true)
                 {
-                    // If creation fails, no role is added, but the details are still returned
-                    // below.
                     manager.AddToRole(NewUser.Id, NewRole);
                     manager.SetEmail(NewUser.Id, NewUserNameAndEmail);
+                }
+                else
+                {
+                    // No account was made, so the details stay empty.
+                    NewUserNameAndEmail = "";
+                    NewPassword = "";
                 }
 
 
             }//edit or add new
 
+            // Disposing the manager disposes its store as well.
+            manager.Dispose();
+
             UserDetails[0] = NewUserNameAndEmail;
-            // For an existing user, this password was never applied to the account.
             UserDetails[1] = NewPassword;
             
             return UserDetails;   

@@ -111,9 +111,11 @@ namespace ZendaTec
             else
             {
 
-                // Disabling the button stops a second click during DoEvents from starting a nested
-                // send loop.
+                // Disabling the buttons stops a second click during DoEvents from starting a nested
+                // send loop, and Close from disposing the form under it.
                 SendNowButton.Enabled = false;
+                CloseButton.Enabled = false;
+                CancelNow = false;
 
                 InitMailSettings();
 
@@ -186,6 +188,7 @@ namespace ZendaTec
                 mail_log.AddToLog(StatusMailRichTextBox, "Done sending.", LogText.StatusError.HighLight);
 
                 SendNowButton.Enabled = true;
+                CloseButton.Enabled = true;
 
                 SendNowButton.Text = "Send Again";
 

@@ -187,7 +187,7 @@ namespace ZendaTec
 
         /// <summary>
         /// Tag layout is [0] int id, [1] title, [2] desc, [3] "category". The row must have id,
-        /// title and desc columns. Item rows get the same "category" marker.
+        /// title and desc columns. ShopAddChildNodes marks item rows "item" instead.
         /// </summary>
         public static ArrayList SetShopTreeCategoryNodeTag(TreeNode ShopNode, DataRow ShopDataRow)
         {
@@ -261,8 +261,7 @@ namespace ZendaTec
 
         /// <summary>
         /// Loads child categories, then child items, under the node. Each row is skipped if a child
-        /// with the same id already exists, so clicking again adds nothing twice. Categories and
-        /// items are compared by id alone.
+        /// of the same kind with the same id already exists, so clicking again adds nothing twice.
         /// </summary>
         public void ShopAddChildNodes(TreeNode CurrentNode)
         {
@@ -293,7 +292,7 @@ namespace ZendaTec
                    int node_id = TreeViewUtils.DeleteDummyNode(tn);
 
 
-                    if (node_id == tree_id)
+                    if (node_id == tree_id && ((ArrayList)tn.Tag)[3].Equals(tagData[3]))
                     {
                         is_dup = true;
                         break;
@@ -323,6 +322,7 @@ namespace ZendaTec
                 System.Windows.Forms.TreeNode tree_node = new System.Windows.Forms.TreeNode();
 
                 ArrayList tagData = (tree_node.Tag = SetShopTreeCategoryNodeTag(tree_node, dr)) as ArrayList;
+                tagData[3] = "item";
 
                 int tree_id = System.Convert.ToInt32(tagData[0].ToString());
                 tree_node.Text = tagData[1].ToString();
@@ -337,7 +337,7 @@ namespace ZendaTec
                     int node_id = TreeViewUtils.DeleteDummyNode(tn);
 
 
-                    if (node_id == tree_id)
+                    if (node_id == tree_id && ((ArrayList)tn.Tag)[3].Equals(tagData[3]))
                     {
                         is_dup = true;
                         break;
@@ -346,13 +346,8 @@ namespace ZendaTec
 
                 if (is_dup == false)
                 {
+                    // Items have no children, so they get no placeholder.
                     CurrentNode.Nodes.Add(tree_node);
-                    int tree_childcount = shop.CheckShopTreeNodes(tree_id);
-
-                    if (tree_childcount > 0)
-                    {
-                        TreeViewUtils.CreateDummyNode(tree_node);
-                    }
                 }
             }
         }

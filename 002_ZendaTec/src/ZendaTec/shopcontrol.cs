@@ -18,15 +18,17 @@ namespace ZendaTec
         }
 
         /// <summary>
-        /// Any click, not only expanding, loads children. The duplicate check keeps repeated clicks
-        /// from adding nodes twice.
+        /// Any click on a category, not only expanding, loads children. The duplicate check keeps
+        /// repeated clicks from adding nodes twice.
         /// </summary>
         private void ShopTreeView_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             TreeNode CurrentNode = e.Node;
             ArrayList currentTreeNodeData = shop.GetShopTreeCategoryNodeTag(CurrentNode);
 
-            shop_class.ShopAddChildNodes(CurrentNode);
+            // Only categories have children; a placeholder's tag holds its id alone.
+            if (currentTreeNodeData.Count > 3 && currentTreeNodeData[3].Equals("category"))
+                shop_class.ShopAddChildNodes(CurrentNode);
         }
 
 
@@ -61,7 +63,7 @@ namespace ZendaTec
                     int node_id = TreeViewUtils.DeleteDummyNode(tn);
 
 
-                    if (node_id == tree_id)
+                    if (node_id == tree_id && ((ArrayList)tn.Tag)[3].Equals(tagData[3]))
                     {
                         is_dup = true;
                         break;

@@ -63,7 +63,7 @@ namespace ZendaTec
                     int node_id = TreeViewUtils.DeleteDummyNode(tn);
 
 
-                    if (node_id == tree_id && ((ArrayList)tn.Tag)[3].Equals(tagData[3]))
+                    if (node_id == tree_id && shop.GetShopTreeCategoryNodeTag(tn)[3].Equals(tagData[3]))
                     {
                         is_dup = true;
                         break;

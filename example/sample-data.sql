@@ -1,4 +1,4 @@
--- Sample rows for the example (loaded after 002_ZendaTec/schema.sql).
+-- Sample rows for the example (loaded after ZendaTec/schema.sql).
 INSERT INTO rt_pages ([id], [pages_name], [parent_id], [title], [body], [node_type], [order_by]) VALUES
   (1, 'rt_main_pages', NULL, 'Guides', '<h1>Guides</h1>', 1, 1),
   (2, NULL, 1, 'Getting started', '<p>Open the tabs on the left.</p>', 2, 1),

@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts or stops the stand-ins for the hosts the code was written for, all on 127.0.0.1:
-#   MariaDB in MSSQL mode (SQL Server behind DAC), database dbo with 002_ZendaTec/schema.sql
+#   MariaDB in MSSQL mode (SQL Server behind DAC), database dbo with ZendaTec/schema.sql
 #     and the SQL files given after "start";
 #   aiosmtpd with its Mailbox handler (SMTP server), mail into $HOSTS_DIR/mail/new;
 #   stubs/SqlServer (SQL Server behind System.Data.SqlClient), handing statements to MariaDB.
@@ -31,7 +31,7 @@ mariadbd --no-defaults --user=root --datadir="$D/data" --bind-address=127.0.0.1 
 for _ in $(seq 60); do mariadb-admin --no-defaults -uroot --socket="$D/sock" ping >/dev/null 2>&1 && break; sleep 0.5; done
 sql -e "CREATE DATABASE dbo; CREATE USER 'zendatec'@'127.0.0.1' IDENTIFIED BY 'zendatec';
         GRANT ALL ON dbo.* TO 'zendatec'@'127.0.0.1';"
-for f in "$here/../002_ZendaTec/schema.sql" "$@"; do sql dbo <"$f"; done
+for f in "$here/../ZendaTec/schema.sql" "$@"; do sql dbo <"$f"; done
 
 /usr/bin/python3 -m aiosmtpd -n -l "127.0.0.1:$SMTP_PORT" -c aiosmtpd.handlers.Mailbox "$D/mail" >"$D/smtp.log" 2>&1 &
 echo $! >"$D/smtp.pid"

@@ -339,9 +339,9 @@ namespace Dormenix.DataAccessLayer
 				_connection.Open();
 				// The returned value is whatever the command selects in its first column, so the
 				// statement or procedure has to select the new identity value itself.
-				object isAffected = _command.ExecuteScalar();
+				object resultValue = _command.ExecuteScalar();
 				_connection.Close();
-				return isAffected;
+				return resultValue;
 			}
 			catch (Exception ex)
 			{

@@ -30,8 +30,7 @@ namespace Dormenix.DataAccessLayer
 					new ArgumentException(
 					"ParameterArrayList accepts only objects of type DbParameter", "o" ));
 		
-			int _add = base.Add( o );
-			return _add;
+			return base.Add( o );
 		} // end Add(object o)
 
 		/// <summary>
@@ -40,8 +39,7 @@ namespace Dormenix.DataAccessLayer
 		/// </summary>
 		public int Add( DbParameter objectToAdd )
 		{
-			int _myAdd = base.Add( objectToAdd );
-			return _myAdd;
+			return base.Add( objectToAdd );
 		} // end Add(DbParameter objectToAdd)
 
 		/// <summary>

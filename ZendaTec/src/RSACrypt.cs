@@ -22,7 +22,6 @@ public class RSACrypt
     /// </summary>
     public static System.Security.Cryptography.RSACryptoServiceProvider AssignParameter(string ContainerName,RSACryptoServiceProvider rsa1,System.Web.UI.Page page)
     {
-        ZendaTec.GlobalFunctions Gcs = new ZendaTec.GlobalFunctions();
         try            
         {
             System.Security.Cryptography.CspParameters cspParams = new System.Security.Cryptography.CspParameters(1);
@@ -94,13 +93,11 @@ public class RSACrypt
             rsa.FromXmlString("YOUR_CLIENT_PRIVATE_KEY_XML"); 
         }
         
-        byte[] plainTextBytes = Convert.FromBase64String(data2Decrypt);
-        // Reports whether only a public key is loaded; the value is not used further.
-        bool po = rsa.PublicOnly;
+        byte[] cypherTextBytes = Convert.FromBase64String(data2Decrypt);
        
         // Padding flag must match the one used when encrypting, here false for PKCS#1 v1.5.
-        byte[] cypherTextBytes = rsa.Decrypt(plainTextBytes, false);
-        return Encoding.UTF8.GetString(cypherTextBytes);
+        byte[] plainTextBytes = rsa.Decrypt(cypherTextBytes, false);
+        return Encoding.UTF8.GetString(plainTextBytes);
     }
     /// <summary>
     /// Assign and save new randomized keys to the specified path
@@ -167,9 +164,8 @@ public class RSACrypt
     /// <returns></returns>
     public static RSACryptoServiceProvider AssignParameter()
     {
-        // Replaced two lines below; the container named below is shared by every caller that
-        // passes no name.
-        RSACryptoServiceProvider rsa = new RSACryptoServiceProvider();
+        // The container named below is shared by every caller that passes no name.
+        RSACryptoServiceProvider rsa;
         CspParameters cspParams = new CspParameters(1);
 
         //Set the key container name...
@@ -194,7 +190,6 @@ public class RSACrypt
     public static string DecryptData(string data2Decrypt, string PrivateKeyPath, string PrivateKeyFile, string ContainerName, System.Web.UI.Page page)
     {
         // Uses a local provider, so this overload does not change the shared static field.
-        ZendaTec.GlobalFunctions Gcs = new ZendaTec.GlobalFunctions();
         RSACryptoServiceProvider rsa = new RSACryptoServiceProvider(); 
         try
         {
@@ -212,7 +207,7 @@ public class RSACrypt
             }
 
             //Read the encoded message into byte array...
-            byte[] plainTextBytes = Convert.FromBase64String(data2Decrypt);
+            byte[] cypherTextBytes = Convert.FromBase64String(data2Decrypt);
 
             //Initiate a new private key file stream for reading...
             string PrivateKeyFullPath = PrivateKeyPath + "\\" + PrivateKeyFile;
@@ -226,10 +221,10 @@ public class RSACrypt
 
 
             //decrypt the cypher bytes and get the plain bytes...
-            byte[] cypherTextBytes = rsa.Decrypt(plainTextBytes, false);
+            byte[] plainTextBytes = rsa.Decrypt(cypherTextBytes, false);
 
             //convert the byte to string...
-            return Encoding.UTF8.GetString(cypherTextBytes);
+            return Encoding.UTF8.GetString(plainTextBytes);
 
         }
         catch (Exception ex)
@@ -259,7 +254,7 @@ public class RSACrypt
             }
 
             //Read the encoded message into byte array...
-            byte[] plainTextBytes = Convert.FromBase64String(data2Decrypt);
+            byte[] cypherTextBytes = Convert.FromBase64String(data2Decrypt);
 
             //Initiate a new private key file stream for reading...
             string PrivateKeyFullPath = PrivateKeyPath + "\\" + PrivateKeyFile;
@@ -271,10 +266,10 @@ public class RSACrypt
             rsa.FromXmlString(PrivateKeyParam);
 
             //decrypt the cypher bytes and get the plain bytes...
-            byte[] cypherTextBytes = rsa.Decrypt(plainTextBytes, false);
+            byte[] plainTextBytes = rsa.Decrypt(cypherTextBytes, false);
 
             //convert the byte to string...
-            return Encoding.UTF8.GetString(cypherTextBytes);
+            return Encoding.UTF8.GetString(plainTextBytes);
 
         }
         catch (Exception ex)

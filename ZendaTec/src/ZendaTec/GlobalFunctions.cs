@@ -134,27 +134,25 @@ namespace ZendaTec
 
         public String ParseBeginEndTags(String Tag, String TextToDecrypt)
         {
-            String Test = "----" + Tag + "Begin----";
-            String Test2 = "----" + Tag + "End----";
+            String BeginTag = "----" + Tag + "Begin----";
+            String EndTag = "----" + Tag + "End----";
 
             Boolean FoundBeginTag = false;
             Boolean FoundEndTag = false;
 
-            FoundBeginTag = TextToDecrypt.Contains(Test);
-            FoundEndTag = TextToDecrypt.Contains(Test2);
+            FoundBeginTag = TextToDecrypt.Contains(BeginTag);
+            FoundEndTag = TextToDecrypt.Contains(EndTag);
 
             Int32 beginPos = 0;
             Int32 endPos = 0;
             
-            Int32 BeginTagLength = Test.Length;
-            Int32 EndTagLength = Test2.Length;
-            Int32 TextLength = TextToDecrypt.Length;
+            Int32 BeginTagLength = BeginTag.Length;
 
 
             // With either tag missing, the input comes back unchanged.
             if (FoundBeginTag && FoundEndTag)
             {
-                beginPos = TextToDecrypt.IndexOf(Test);
+                beginPos = TextToDecrypt.IndexOf(BeginTag);
 
                 String CutString = "";
                 Int32 TempLength = 0;
@@ -162,7 +160,7 @@ namespace ZendaTec
                 TempLength = beginPos + BeginTagLength;
                 
                 CutString = TextToDecrypt.Substring(TempLength);
-                endPos = CutString.IndexOf(Test2);
+                endPos = CutString.IndexOf(EndTag);
                 
                 // Returns the text between the first begin tag and the next end tag. Text from
                 // EncloseStringInTag keeps its newlines, so "----KBegin----\nabc\n----KEnd----"
@@ -179,8 +177,6 @@ namespace ZendaTec
         /// </summary>
         public String DecryptTaggedEncryptedText(BlowfishSimple bfs, String Tag, String TextToDecrypt)
         {
-            String Result = null;
-
             String TextForDecryption = ParseBeginEndTags(Tag, TextToDecrypt);
 
             // Decrypts whatever parsing returned, which is the whole input when the tags are
@@ -219,7 +215,6 @@ namespace ZendaTec
         //returns empty string if passes
         public string DoesPWPassRules(string pw)
         {
-            string tempchar = "";
             // The length rule counts the trimmed password, 6 to 16 inclusive. Too long and too
             // short get the same message. A null pw throws.
             int length = pw.Trim().Length;
@@ -243,9 +238,7 @@ namespace ZendaTec
                 
 
                 if (containsnumber == true)
-                {
-                    tempchar = "";
-                 return "";}
+                    return "";
 
                 else
                     return "Password must contain at least 1 number.";
@@ -276,12 +269,10 @@ namespace ZendaTec
             Microsoft.AspNet.Identity.UserManager<IdentityUser> manager = new Microsoft.AspNet.Identity.UserManager<IdentityUser>(myStore);
             
 
-            IdentityUser user = new IdentityUser();
-            user.UserName = NewUserNameAndEmail;
-            IdentityUser NewUser = user;
+            IdentityUser NewUser = new IdentityUser();
+            NewUser.UserName = NewUserNameAndEmail;
 
-            IdentityUser user2check = new IdentityUser();
-            user2check = manager.FindByName(NewUserNameAndEmail);
+            IdentityUser user2check = manager.FindByName(NewUserNameAndEmail);
 
             if (user2check != null)
             {//edit

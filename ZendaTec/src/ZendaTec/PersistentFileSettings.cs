@@ -50,7 +50,7 @@ namespace ZendaTec
             // Values longer than 254 characters are cut off, because the buffer holds 255
             // including the terminator. A missing key returns the empty default.
             StringBuilder temp = new StringBuilder(255);
-            int i = GetPrivateProfileString(Section, Key, "", temp, 255, path);
+            GetPrivateProfileString(Section, Key, "", temp, 255, path);
             return temp.ToString();
 
         }

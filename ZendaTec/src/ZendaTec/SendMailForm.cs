@@ -40,13 +40,13 @@ namespace ZendaTec
         private string message_body
         {
             get { return MessageBody; }
-            set { message_body = value; }
+            set { MessageBody = value; }
         }
 
         private string message_subject
         {
             get { return MessageSubject; }
-            set { message_subject = value; }
+            set { MessageSubject = value; }
         }
 
 

@@ -72,7 +72,7 @@ namespace ZendaTec
 
                 // Child tags get NodeId appended again at index 5, which root tags do not have.
                 TagInfo2.Add(NodeId);
-                Node.Tag = TagInfo2; ;
+                Node.Tag = TagInfo2;
 
                 Boolean FoundChild = false;
 
@@ -250,10 +250,9 @@ namespace ZendaTec
         public static ArrayList GetLinksTreeNodeTag(TreeNode LinksNode)
         {
             // Convert the node tag into an arraylist that contains the properties.
-            ArrayList TagInfo = new ArrayList();
             // Returns the list stored in Tag itself, so changes to it change the node's tag. A Tag
             // that is not an ArrayList throws InvalidCastException.
-            TagInfo = (ArrayList)LinksNode.Tag;
+            ArrayList TagInfo = (ArrayList)LinksNode.Tag;
 
 
             return TagInfo;

@@ -362,10 +362,8 @@ namespace ZendaTec
         public static ArrayList GetPagesTreeNodeTag(TreeNode PagesNode)
         {
 
-            ArrayList PagesTagArray = new ArrayList();
-
             // A node with no Tag yields null, and the indexing by callers then throws.
-            PagesTagArray = (ArrayList)(PagesNode.Tag);
+            ArrayList PagesTagArray = (ArrayList)(PagesNode.Tag);
 
             return PagesTagArray;
 

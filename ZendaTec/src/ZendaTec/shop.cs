@@ -191,7 +191,7 @@ namespace ZendaTec
         /// </summary>
         public static ArrayList SetShopTreeCategoryNodeTag(TreeNode ShopNode, DataRow ShopDataRow)
         {
-            ArrayList rturn = new ArrayList();
+            ArrayList result = new ArrayList();
 
             int tree_id = System.Convert.ToInt32(ShopDataRow["id"].ToString());
             string tree_title = ShopDataRow["title"].ToString();
@@ -199,13 +199,13 @@ namespace ZendaTec
 
             string data_type = "category";
 
-            rturn.Add(tree_id);
-            rturn.Add(tree_title);
-            rturn.Add(tree_desc);
-            rturn.Add(data_type);
+            result.Add(tree_id);
+            result.Add(tree_title);
+            result.Add(tree_desc);
+            result.Add(data_type);
 
 
-            return rturn;
+            return result;
 
         }
 
@@ -215,12 +215,7 @@ namespace ZendaTec
         /// </summary>
         public static ArrayList GetShopTreeCategoryNodeTag(TreeNode ShopNode)
         { 
-            ArrayList rturn = new ArrayList();
-
-            object _tag = ShopNode.Tag as object;
-            rturn = (ArrayList)_tag;
-
-            return rturn; 
+            return (ArrayList)ShopNode.Tag;
         }
 
         public static DataSet GetShopTreeDataSet()
@@ -275,7 +270,7 @@ namespace ZendaTec
             {
                 System.Windows.Forms.TreeNode tree_node = new System.Windows.Forms.TreeNode();
 
-                ArrayList tagData = (tree_node.Tag = SetShopTreeCategoryNodeTag(tree_node, dr)) as ArrayList;
+                ArrayList tagData = SetShopTreeCategoryNodeTag(tree_node, dr);
 
                 int tree_id = System.Convert.ToInt32(tagData[0].ToString());
                 tree_node.Text = tagData[1].ToString();
@@ -321,7 +316,7 @@ namespace ZendaTec
             {
                 System.Windows.Forms.TreeNode tree_node = new System.Windows.Forms.TreeNode();
 
-                ArrayList tagData = (tree_node.Tag = SetShopTreeCategoryNodeTag(tree_node, dr)) as ArrayList;
+                ArrayList tagData = SetShopTreeCategoryNodeTag(tree_node, dr);
                 tagData[3] = "item";
 
                 int tree_id = System.Convert.ToInt32(tagData[0].ToString());

@@ -47,7 +47,7 @@ namespace ZendaTec
             {
                 System.Windows.Forms.TreeNode tree_node = new System.Windows.Forms.TreeNode();
 
-                ArrayList tagData = (tree_node.Tag = shop.SetShopTreeCategoryNodeTag(tree_node, dr)) as ArrayList;
+                ArrayList tagData = shop.SetShopTreeCategoryNodeTag(tree_node, dr);
 
                 int tree_id = System.Convert.ToInt32(tagData[0].ToString());
                 tree_node.Text = tagData[1].ToString();

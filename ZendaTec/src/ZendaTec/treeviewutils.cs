@@ -30,10 +30,7 @@ namespace ZendaTec
         public static int DeleteDummyNode(TreeNode ParentNode)
         {
             // The tag must be an ArrayList with an element 0, or the cast or index throws.
-            ArrayList treeNodeData = new ArrayList();
-
-            object _tag = ParentNode.Tag as object;
-            treeNodeData = (ArrayList)_tag;
+            ArrayList treeNodeData = (ArrayList)ParentNode.Tag;
 
             int nextupid = Convert.ToInt32(treeNodeData[0].ToString());
 

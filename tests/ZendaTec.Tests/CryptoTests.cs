@@ -18,7 +18,7 @@ namespace ZendaTec.Tests
         readonly GlobalFunctions functions = new GlobalFunctions();
 
         [Fact]
-        public void J17_RsaKeyFilesContainersAndTheAppKey()
+        public void RsaKeyFilesContainersAndTheAppKey()
         {
             string dir = Path.Combine(Path.GetTempPath(), "rsa" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -44,7 +44,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J18_TaggedBlowfishTextDecrypts()
+        public void TaggedBlowfishTextDecrypts()
         {
             byte[] iv = { 1, 2, 3, 4, 5, 6, 7, 8 };
             PaddedBufferedBlockCipher cipher = new PaddedBufferedBlockCipher(new CbcBlockCipher(new BlowfishEngine()), new Pkcs7Padding());
@@ -58,7 +58,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J19_PasswordsAndTheirRules()
+        public void PasswordsAndTheirRules()
         {
             string password = functions.GenerateRandomPassword(12);
             Assert.Equal(12, password.Length);
@@ -71,7 +71,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J21_UserSubscriptions()
+        public void UserSubscriptions()
         {
             UserManager<IdentityUser> users = new UserManager<IdentityUser>(new UserStore<IdentityUser>());
             string member = "member" + Guid.NewGuid().ToString("N") + "@example.com";

@@ -21,7 +21,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J1_ReadsTextAndProcedureWithParameters()
+        public void ReadsTextAndProcedureWithParameters()
         {
             DAC dac = NewDAC("SELECT [name] FROM dac_test WHERE [id] > @id ORDER BY [id]");
             DbParameterArrayList parameters = new DbParameterArrayList();
@@ -47,7 +47,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J2_WritesAndReturnsTheNewId()
+        public void WritesAndReturnsTheNewId()
         {
             DAC insert = NewDAC("INSERT INTO dac_test ([name]) VALUES (@name); SELECT LAST_INSERT_ID();");
             DbParameterArrayList parameters = new DbParameterArrayList();
@@ -64,7 +64,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J3_ReturnsOneValue()
+        public void ReturnsOneValue()
         {
             Assert.Equal(2L, NewDAC("SELECT count(*) FROM dac_test").ExecuteScalar());
             DAC dac = NewDAC("SELECT [name] FROM dac_test WHERE [id] = @id");
@@ -74,7 +74,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J4_FailuresSurfaceAsDACException()
+        public void FailuresSurfaceAsDACException()
         {
             DACException failed = Assert.Throws<DACException>(() => NewDAC("SELECT * FROM no_such_table").GetDataSet());
             Assert.Equal("Dormenix.DataAccessLayer.DAC", failed.ErrorClass);

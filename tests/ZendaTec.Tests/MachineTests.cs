@@ -17,7 +17,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J13_MachineRegistrationRunsThroughToTheBrowser()
+        public void MachineRegistrationRunsThroughToTheBrowser()
         {
             string home = NewTempDir();
             Environment.SetEnvironmentVariable("HOMEDRIVE", "");
@@ -41,7 +41,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J14_MachineInfoInWmiForms()
+        public void MachineInfoInWmiForms()
         {
             GetInfo info = new GetInfo();
             Assert.Matches("^[0-9A-F]{8}$", info.GetVolumeSerial("c"));
@@ -51,7 +51,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J15_VolumeSerialThroughWin32()
+        public void VolumeSerialThroughWin32()
         {
             GetVol volume = new GetVol();
             string serial = volume.GetVolumeSerial("c");
@@ -61,7 +61,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J16_IniSettingsPersist()
+        public void IniSettingsPersist()
         {
             string file = Path.Combine(NewTempDir(), "settings.ini");
             PersistentFileSettings settings = new PersistentFileSettings();

@@ -33,7 +33,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J9_BulkMailSendsOneMessageAnAddress()
+        public void BulkMailSendsOneMessageAnAddress()
         {
             string first = "ann." + Guid.NewGuid().ToString("N") + "@example.com";
             string second = "bob." + Guid.NewGuid().ToString("N") + "@example.com";
@@ -106,7 +106,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J10_StatusFormLogsClearsAndCloses()
+        public void StatusFormLogsClearsAndCloses()
         {
             StatusForm form = new StatusForm();
             form.Show();
@@ -137,7 +137,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J11_RegistrationMailsReachTheBuyerAndTheBcc()
+        public void RegistrationMailsReachTheBuyerAndTheBcc()
         {
             string payer = "payer." + Guid.NewGuid().ToString("N") + "@example.com";
             string subscriber = "sub." + Guid.NewGuid().ToString("N") + "@example.com";

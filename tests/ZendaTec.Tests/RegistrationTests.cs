@@ -9,7 +9,7 @@ namespace ZendaTec.Tests
         static readonly string PayPal = Hosts.Setting("PayPalConnectionString");
 
         [Fact]
-        public void J12_PayPalRecordsLandInTheDatabase()
+        public void PayPalRecordsLandInTheDatabase()
         {
             string txn = "TX" + Guid.NewGuid().ToString("N").Substring(0, 10);
             AppRegistration registration = new AppRegistration();

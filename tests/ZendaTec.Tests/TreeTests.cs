@@ -13,7 +13,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J5_PagesBrowserShowsAPageAndLoadsItsChildrenOnce()
+        public void PagesBrowserShowsAPageAndLoadsItsChildrenOnce()
         {
             Hosts.Sql("DELETE FROM rt_pages;" +
                       "INSERT INTO rt_pages ([id], [pages_name], [parent_id], [title], [body], [node_type], [order_by]) VALUES" +
@@ -44,7 +44,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J6_FAQBrowserShowsCategoriesAndQuestions()
+        public void FAQBrowserShowsCategoriesAndQuestions()
         {
             Hosts.Sql("DELETE FROM rt_faq;" +
                       "INSERT INTO rt_faq ([id], [faq_name], [parent_id], [text], [description], [node_type], [order_by]) VALUES" +
@@ -72,7 +72,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J7_ShopBrowserAddsChildCategoriesThenItemsOnce()
+        public void ShopBrowserAddsChildCategoriesThenItemsOnce()
         {
             Hosts.Sql("DELETE FROM rt_shop; DELETE FROM rt_shop_categories; DELETE FROM rt_shop_items;" +
                       "INSERT INTO rt_shop ([id], [name]) VALUES (1, 'rt_main_shop'), (2, 'rt_other_shop');" +
@@ -101,7 +101,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J8_LinksTreeFillsRootsAndChildren()
+        public void LinksTreeFillsRootsAndChildren()
         {
             Hosts.Sql("DELETE FROM rt_links;" +
                       "INSERT INTO rt_links ([NodeId], [LinkBaseName], [ParentNodeId], [Text], [Desc], [node_type], [NavigateUrl], [order_by]) VALUES" +

@@ -12,7 +12,7 @@ namespace ZendaTec.Tests
     public class WebAndFilesTests
     {
         [Fact]
-        public void J20_PageScriptsAreRegisteredEscaped()
+        public void PageScriptsAreRegisteredEscaped()
         {
             string[] seen = (string[])Hosts.InOwnDomain(RegisterScriptsOnAPage);
 
@@ -56,7 +56,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J22_CopyAndReplace()
+        public void CopyAndReplace()
         {
             string root = NewTree();
             Assert.True(FileSystemUtils.CopyDirectory(Path.Combine(root, "src"), Path.Combine(root, "copy")));
@@ -79,7 +79,7 @@ namespace ZendaTec.Tests
         }
 
         [Fact]
-        public void J23_RunCommandWritesTheBatchFileButHasNoCmd()
+        public void RunCommandWritesTheBatchFileButHasNoCmd()
         {
             string temp = NewTree();
             Environment.SetEnvironmentVariable("TEMP", temp);

@@ -115,6 +115,7 @@ namespace ZendaTec
                 // send loop, and Close from disposing the form under it.
                 SendNowButton.Enabled = false;
                 CloseButton.Enabled = false;
+                // Cleared at each start, so an earlier Cancel does not stop this run.
                 CancelNow = false;
 
                 InitMailSettings();
@@ -142,9 +143,6 @@ namespace ZendaTec
                         if (CancelNow == true)
                         {
                             mail_log.AddToLog(StatusMailRichTextBox, "Sending was canceled.", LogText.StatusError.Warning);
-
-                            // Reset so that the next Send run does not stop at its first address.
-                            CancelNow = false;
 
                             break;
                         }

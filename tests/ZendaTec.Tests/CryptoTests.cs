@@ -20,8 +20,7 @@ namespace ZendaTec.Tests
         [Fact]
         public void RsaKeyFilesContainersAndTheAppKey()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "rsa" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
+            string dir = Hosts.NewTempDir();
             RSACrypt.AssignNewKey(dir, "private.xml", dir, "public.xml");
             Assert.Contains("<P>", File.ReadAllText(Path.Combine(dir, "private.xml")));
             Assert.DoesNotContain("<P>", File.ReadAllText(Path.Combine(dir, "public.xml")));

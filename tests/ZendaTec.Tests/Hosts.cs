@@ -29,6 +29,13 @@ namespace ZendaTec.Tests
             }
         }
 
+        public static string NewTempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "zt" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
         public static string Setting(string key)
         {
             return ConfigurationManager.AppSettings[key];

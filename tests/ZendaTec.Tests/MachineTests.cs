@@ -9,17 +9,10 @@ namespace ZendaTec.Tests
 {
     public class MachineTests
     {
-        static string NewTempDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "zt" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         [Fact]
         public void MachineRegistrationRunsThroughToTheBrowser()
         {
-            string home = NewTempDir();
+            string home = Hosts.NewTempDir();
             Environment.SetEnvironmentVariable("HOMEDRIVE", "");
             Environment.SetEnvironmentVariable("HOMEPATH", home);
 
@@ -63,7 +56,7 @@ namespace ZendaTec.Tests
         [Fact]
         public void IniSettingsPersist()
         {
-            string file = Path.Combine(NewTempDir(), "settings.ini");
+            string file = Path.Combine(Hosts.NewTempDir(), "settings.ini");
             PersistentFileSettings settings = new PersistentFileSettings();
             settings.IniFile(file);
             settings.IniWriteValue("Window", "Width", "640");
@@ -82,7 +75,7 @@ namespace ZendaTec.Tests
         public void IniValuesAreCutToTheBuffer()
         {
             PersistentFileSettings settings = new PersistentFileSettings();
-            settings.IniFile(Path.Combine(NewTempDir(), "long.ini"));
+            settings.IniFile(Path.Combine(Hosts.NewTempDir(), "long.ini"));
             settings.IniWriteValue("S", "K", new string('v', 300));
             Assert.Equal(new string('v', 254), settings.IniReadValue("s", "k"));
         }

@@ -48,7 +48,7 @@ namespace ZendaTec.Tests
 
         static string NewTree()
         {
-            string root = Path.Combine(Path.GetTempPath(), "fs" + Guid.NewGuid().ToString("N"));
+            string root = Hosts.NewTempDir();
             Directory.CreateDirectory(Path.Combine(root, "src", "sub"));
             File.WriteAllText(Path.Combine(root, "src", "a.txt"), "alpha beta\n\ngamma\n");
             File.WriteAllText(Path.Combine(root, "src", "sub", "b.txt"), "b");
